@@ -54,6 +54,8 @@ public class GuiManager : MonoBehaviour
             music.Pause();
         }
 
+        // Clears the pause left by the last level's panels; the player's audiowala choice below holds.
+        AudioListener.pause = false;
         if (MainMenu.audiowala == true)
         {
             AudioListener.pause = true;
@@ -61,8 +63,6 @@ public class GuiManager : MonoBehaviour
 
         // -1 keeps the screen awake during play.
         Screen.sleepTimeout = -1;
-        // Overrides the audiowala mute set just above, so sound is always unpaused at level start.
-        AudioListener.pause = false;
 
         player = GameObject.FindGameObjectWithTag("Player");
 
