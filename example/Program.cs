@@ -44,18 +44,17 @@ public static class Program
     {
         GameObject plane = level.gui.player;
         string arg = words.Length == 2 ? words[1] : null;
-        float seconds;
         switch (words[0])
         {
             case "pref" when words.Length == 3 && int.TryParse(words[2], out int value):
                 PlayerPrefs.SetInt(words[1], value);
                 return null;
-            case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds):
+            case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
                 for (int frame = 0; frame < Math.Round(seconds * 10); frame++)
                     Engine.Frame(0.1f);
                 return null;
-            case "starter" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds):
-                level.gui.starter.value = seconds;
+            case "starter" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float position):
+                level.gui.starter.value = position;
                 return null;
             case "checkpoint":
                 GameObject showing = Array.Find(level.checkpoints, c => c.activeSelf);
