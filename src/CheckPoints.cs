@@ -60,7 +60,7 @@ public class CheckPoints : MonoBehaviour
         AppLovin.InitializeSdk();
         AppLovin.SetSdkKey("YOUR_APPLOVIN_SDK_KEY");
         AppLovin.PreloadInterstitial();
-        Heyzap.HeyzapAds.Start("YOUR_HEYZAP_PUBLISHER_ID", 0);
+        Heyzap.HeyzapAds.Start("YOUR_HEYZAP_PUBLISHER_ID", Heyzap.HeyzapAds.FLAG_NO_OPTIONS);
         Heyzap.HZInterstitialAd.Fetch();
         StartApp.StartAppWrapper.init();
         StartApp.StartAppWrapper.loadAd();
