@@ -17,7 +17,7 @@ public class CheckPoints : MonoBehaviour
 
     public GameObject completePanel, failPanel,player,explosionEffect;
 
-    bool once, once1,comAudio;
+    bool checkpointHit, checkpointArmed,comAudio;
 
     public int pointCounter;
 
@@ -45,8 +45,8 @@ public class CheckPoints : MonoBehaviour
         // Counts down from the number of checkpoints; an empty array makes checkpoints[index]
         // below throw before any level logic runs.
         pointCounter = checkpoints.Length;
-        once = false;
-        once1 = true;
+        checkpointHit = false;
+        checkpointArmed = true;
         index = 0;
         // Hide every checkpoint, then show only the first, so the player cannot trigger them out
         // of order.
@@ -74,9 +74,9 @@ public class CheckPoints : MonoBehaviour
             AudioListener.pause = true;
         }
 
-        // Runs once per checkpoint reached: once is raised by the trigger and lowered here, so the
-        // swap to the next checkpoint happens on the frame after the hit.
-        if (once == true && index < checkpoints.Length)
+        // Runs once per checkpoint reached: checkpointHit is raised by the trigger and lowered here, so
+        // the swap to the next checkpoint happens on the frame after the hit.
+        if (checkpointHit == true && index < checkpoints.Length)
         {
             foreach (GameObject CPoints in checkpoints)
             {
@@ -85,8 +85,8 @@ public class CheckPoints : MonoBehaviour
             checkpoints[index].SetActive(true);
             // Re-arms the trigger only after the next checkpoint is active; without this one pass
             // through a collider could count twice.
-            once1 = true;
-            once = false;
+            checkpointArmed = true;
+            checkpointHit = false;
         }
 
         // Stays true every frame after the last checkpoint, so everything in this block repeats
@@ -172,15 +172,15 @@ public class CheckPoints : MonoBehaviour
 
     void OnTriggerEnter(Collider col)
     {
-        // once1 is cleared by the first checkpoint hit and restored only in Update, which ignores
-        // a second checkpoint collider entered in the same frame.
-        if (col.tag == "CheckPoint" && once1 == true)
+        // checkpointArmed is cleared by the first checkpoint hit and restored only in Update, which
+        // ignores a second checkpoint collider entered in the same frame.
+        if (col.tag == "CheckPoint" && checkpointArmed == true)
         {
             Handheld.Vibrate();
             pointCounter = pointCounter - 1;
-            once = true;
+            checkpointHit = true;
             index = index + 1;
-            once1 = false;
+            checkpointArmed = false;
         }
         if (col.tag == "Star")
         {

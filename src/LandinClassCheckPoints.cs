@@ -15,8 +15,8 @@ public class LandinClassCheckPoints : MonoBehaviour {
 	public GameObject player;
 	public GameObject explosionEffect;
 
-	bool once;
-	bool once1;
+	bool checkpointHit;
+	bool checkpointArmed;
 
 	public int pointCounter;
 	public Text checkPointCounterText;
@@ -36,8 +36,8 @@ public class LandinClassCheckPoints : MonoBehaviour {
 		// The on-screen counter counts down. With 5 checkpoints, after 2 hits it reads 3 and index
 		// is 2.
 		pointCounter = checkpoints.Length;
-		once = false;
-		once1 = true;
+		checkpointHit = false;
+		checkpointArmed = true;
 		index = 0;
 
 		foreach (GameObject ch in checkpoints)
@@ -67,13 +67,13 @@ public class LandinClassCheckPoints : MonoBehaviour {
 
 		// After the last checkpoint index equals checkpoints.Length, so this block is skipped and
 		// later checkpoint hits are ignored.
-		if (once && (index < checkpoints.Length)) {
+		if (checkpointHit && (index < checkpoints.Length)) {
 			foreach (GameObject ch in checkpoints)
 				ch.SetActive (false);
 			
 			checkpoints [index].SetActive (true);
-			once1 = true;
-			once = false;
+			checkpointArmed = true;
+			checkpointHit = false;
 		}
 
 		checkPointCounterText.text = pointCounter.ToString ();
@@ -84,14 +84,14 @@ public class LandinClassCheckPoints : MonoBehaviour {
 
 	void OnTriggerEnter(Collider col)
 	{
-		// once1 admits one checkpoint hit per step; it stays false until Update shows the next
+		// checkpointArmed admits one checkpoint hit per step; it stays false until Update shows the next
 		// checkpoint, so repeated trigger calls count only once.
-		if (col.tag == "CheckPoint" && once1) {
+		if (col.tag == "CheckPoint" && checkpointArmed) {
 			Handheld.Vibrate ();
 			pointCounter = pointCounter - 1;
-			once = true;
+			checkpointHit = true;
 			index = index + 1;
-			once1 = false;
+			checkpointArmed = false;
 		}
 
 		if (col.tag == "parked") {
