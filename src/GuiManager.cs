@@ -61,8 +61,7 @@ public class GuiManager : MonoBehaviour
             AudioListener.pause = true;
         }
 
-        // -1 keeps the screen awake during play.
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         player = GameObject.FindGameObjectWithTag("Player");
 

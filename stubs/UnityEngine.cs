@@ -199,6 +199,11 @@ namespace UnityEngine
         public static int sleepTimeout;
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     public static class Handheld
     {
         public static void Vibrate() => Debug.Log("Vibrate");

@@ -79,7 +79,7 @@ public class LevelTests
         foreach (string network in new[] { "Unity Ads", "AppLovin", "Heyzap", "StartApp" })
             Assert.NotEmpty(Lines(network + ": started"));
         Assert.True(Banner("gamePlay"));
-        Assert.Equal(-1, Screen.sleepTimeout);
+        Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
     }
 
     [Theory]
