@@ -77,7 +77,7 @@ public class LandinClassCheckPoints : MonoBehaviour {
 		}
 
 		checkPointCounterText.text = pointCounter.ToString ();
-		counter2.text = (index).ToString ();
+		counter2.text = index.ToString ();
 
 	}
 
