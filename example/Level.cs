@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Vehicles.Aeroplane;
@@ -65,6 +66,19 @@ public class Level
             }
         }
     }
+
+    /// <summary>Runs the engine in frames of a tenth of a second for that many seconds.</summary>
+    public static void Wait(double seconds)
+    {
+        for (int frame = 0; frame < Math.Round(seconds * 10); frame++)
+            Engine.Frame(0.1f);
+    }
+
+    /// <summary>The flying plane enters the target's trigger.</summary>
+    public void Hit(GameObject target) => gui.player.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
+
+    /// <summary>The flying plane collides with the target.</summary>
+    public void Touch(GameObject target) => gui.player.SendMessage("OnCollisionEnter", new Collision { gameObject = target });
 
     static GameObject Hidden(string name)
     {

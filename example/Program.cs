@@ -42,7 +42,6 @@ public static class Program
     /// <summary>Carries out one command; returns the answer to one that is unknown or doesn't fit.</summary>
     static string Play(Level level, string[] words)
     {
-        GameObject plane = level.gui.player;
         string arg = words.Length == 2 ? words[1] : null;
         switch (words[0])
         {
@@ -50,8 +49,7 @@ public static class Program
                 PlayerPrefs.SetInt(words[1], value);
                 return null;
             case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
-                for (int frame = 0; frame < Math.Round(seconds * 10); frame++)
-                    Engine.Frame(0.1f);
+                Level.Wait(seconds);
                 return null;
             case "starter" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float position):
                 level.gui.starter.value = position;
@@ -60,19 +58,19 @@ public static class Program
                 GameObject showing = Array.Find(level.checkpoints, c => c.activeSelf);
                 if (showing == null)
                     return "No checkpoint is showing.";
-                plane.SendMessage("OnTriggerEnter", showing.GetComponent<Collider>());
+                level.Hit(showing);
                 return null;
             case "star" when level.star.activeSelf:
-                plane.SendMessage("OnTriggerEnter", level.star.GetComponent<Collider>());
+                level.Hit(level.star);
                 return null;
             case "park" when level.spot != null:
-                plane.SendMessage("OnTriggerEnter", level.spot.GetComponent<Collider>());
+                level.Hit(level.spot);
                 return null;
             case "runway":
-                plane.SendMessage("OnCollisionEnter", new Collision { gameObject = level.runway });
+                level.Touch(level.runway);
                 return null;
             case "ground":
-                plane.SendMessage("OnCollisionEnter", new Collision { gameObject = level.ground });
+                level.Touch(level.ground);
                 return null;
             case "button" when arg != null:
                 level.gui.ButtonFunc(arg);

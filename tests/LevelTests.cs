@@ -12,8 +12,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test plays a level built by the example's Level, driven as the example drives it: frames,
-/// SendMessage to the plane and the HUD's ButtonFunc, from a fresh engine state.
+/// Each test plays a level built by the example's Level, driven as the example drives it: Level's frames,
+/// hits and touches and the HUD's ButtonFunc, from a fresh engine state.
 /// </summary>
 public class LevelTests
 {
@@ -37,21 +37,11 @@ public class LevelTests
         return level;
     }
 
-    static void Wait(double seconds)
-    {
-        for (int frame = 0; frame < Math.Round(seconds * 10); frame++)
-            Engine.Frame(0.1f);
-    }
-
-    static void Hit(Level level, GameObject target) => level.gui.player.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
-
-    static void Touch(Level level, GameObject target) => level.gui.player.SendMessage("OnCollisionEnter", new Collision { gameObject = target });
-
     static void FlyThroughCheckpoints(Level level)
     {
         foreach (GameObject checkpoint in level.checkpoints)
         {
-            Hit(level, checkpoint);
+            level.Hit(checkpoint);
             Engine.Frame(0.1f);
         }
     }
@@ -71,7 +61,7 @@ public class LevelTests
         Assert.Same(level.planes[1], level.gui.player);
         Assert.False(level.planes[0].activeSelf);
         AeroplaneController controller = level.planes[1].GetComponent<AeroplaneController>();
-        Wait(1);
+        Level.Wait(1);
         Assert.False(controller.enabled);
         level.gui.starter.value = 0.3f;
         Engine.Frame(0.1f);
@@ -89,7 +79,7 @@ public class LevelTests
     {
         MainMenu.musicWala = MainMenu.audiowala = true;
         Start(landing);
-        Wait(1);
+        Level.Wait(1);
 
         Assert.NotEmpty(Lines("level music paused"));
         Assert.True(AudioListener.pause);
@@ -100,17 +90,17 @@ public class LevelTests
     {
         Level level = Start();
         Assert.Equal("59", level.timerText.text);
-        Wait(59.5);
+        Level.Wait(59.5);
         Assert.Equal("0", level.timerText.text);
         Assert.False(level.failPanel.activeSelf);
 
-        Wait(0.5);
+        Level.Wait(0.5);
         Assert.True(level.failPanel.activeSelf);
         Assert.False(Banner("gamePlay"));
         Assert.True(AudioListener.pause);
-        Wait(1.3);
+        Level.Wait(1.3);
         Assert.Empty(Lines("interstitial shown"));
-        Wait(0.2);
+        Level.Wait(0.2);
         Assert.Single(Lines("interstitial shown"));
         Assert.Equal(0, Time.timeScale);
     }
@@ -121,12 +111,12 @@ public class LevelTests
         Level level = Start();
         float timer = level.gui.timer;
         Tutorial.timersBool = true;
-        Wait(2);
+        Level.Wait(2);
         Assert.Equal(timer, level.gui.timer);
 
         Tutorial.timersBool = false;
         level.gui.ButtonFunc("Pause");
-        Wait(2);
+        Level.Wait(2);
         Assert.Equal(timer, level.gui.timer);
     }
 
@@ -187,8 +177,8 @@ public class LevelTests
         Assert.Equal(new[] { true, false, false }, Showing(level));
 
         // Two hits in one frame count once.
-        Hit(level, level.checkpoints[0]);
-        Hit(level, level.checkpoints[0]);
+        level.Hit(level.checkpoints[0]);
+        level.Hit(level.checkpoints[0]);
         Engine.Frame(0.1f);
 
         Assert.Equal(new[] { false, true, false }, Showing(level));
@@ -201,7 +191,7 @@ public class LevelTests
     public void Stars_AddScorePlayTheSoundAndGoAShortWhileLater()
     {
         Level level = Start();
-        Hit(level, level.star);
+        level.Hit(level.star);
 
         Assert.Equal(100, PlayerPrefs.GetInt("score"));
         Assert.Single(Lines("pickup sound plays"));
@@ -217,7 +207,7 @@ public class LevelTests
     {
         Level level = Start(scene: "Level4");
         FlyThroughCheckpoints(level);
-        Wait(1);
+        Level.Wait(1);
 
         Assert.True(level.completePanel.activeSelf);
         Assert.Equal(100, PlayerPrefs.GetInt("Reward"));
@@ -226,7 +216,7 @@ public class LevelTests
         Assert.Equal(1, PlayerPrefs.GetInt("levle5"));
         Assert.Empty(Lines("interstitial shown"));
 
-        Wait(0.6);
+        Level.Wait(0.6);
         Assert.True(Banner("game") && Banner("game1"));
         Assert.Single(Lines("interstitial shown"));
         Assert.Equal(0, Time.timeScale);
@@ -251,24 +241,24 @@ public class LevelTests
             : level.gui.player.GetComponent<CheckPoints>().player;
         Rigidbody body = level.gui.player.GetComponent<Rigidbody>();
 
-        Touch(level, level.runway);
-        Wait(4);
+        level.Touch(level.runway);
+        Level.Wait(4);
         Assert.True(model.activeSelf);
         Assert.False(level.failPanel.activeSelf);
 
-        Touch(level, level.ground);
+        level.Touch(level.ground);
         Assert.False(model.activeSelf);
         Assert.Single(Lines("explosion sound plays"));
         Assert.True(level.explosionEffect.activeSelf);
         Assert.Equal(RigidbodyConstraints.FreezeAll, body.constraints);
-        Wait(1.9);
+        Level.Wait(1.9);
         Assert.False(level.failPanel.activeSelf);
 
-        Wait(0.2);
+        Level.Wait(0.2);
         Assert.True(level.failPanel.activeSelf);
         Assert.True(AudioListener.pause);
         Assert.Equal(RigidbodyConstraints.None, body.constraints);
-        Wait(1.5);
+        Level.Wait(1.5);
         Assert.Single(Lines("interstitial shown"));
         Assert.Equal(0, Time.timeScale);
     }
@@ -277,13 +267,13 @@ public class LevelTests
     public void LandingLevel_CountsDownCheckpointsAndCompletesOnTheParkingSpot()
     {
         Level level = Start(landing: true, scene: "Level0");
-        Hit(level, level.checkpoints[0]);
+        level.Hit(level.checkpoints[0]);
         Engine.Frame(0.1f);
         Assert.Equal(new[] { false, true, false }, Showing(level));
         Assert.Equal("2", level.counter1.text);
         Assert.Equal("1", level.counter2.text);
 
-        Hit(level, level.spot);
+        level.Hit(level.spot);
         Assert.True(level.completePanel.activeSelf);
         Assert.True(AudioListener.pause);
         Assert.Equal(1, PlayerPrefs.GetInt("levle1"));
@@ -332,11 +322,11 @@ public class LevelTests
         switch (screen)
         {
             case "timeout":
-                Wait(60);
+                Level.Wait(60);
                 break;
             case "flight crash":
             case "landing crash":
-                Touch(level, level.ground);
+                level.Touch(level.ground);
                 break;
             case "pause":
                 level.gui.ButtonFunc("Pause");
@@ -345,9 +335,9 @@ public class LevelTests
                 FlyThroughCheckpoints(level);
                 break;
             case "park":
-                Hit(level, level.spot);
+                level.Hit(level.spot);
                 break;
         }
-        Wait(4);
+        Level.Wait(4);
     }
 }
